@@ -1,0 +1,7 @@
+using System.Runtime.InteropServices;
+
+namespace mshtml
+{
+    [TypeIdentifier("3050f1c5-98b5-11cf-bb82-00aa00bdce0b", "mshtml.HTMLDocumentEvents2_oncontextmenuEventHandler")]
+    public delegate bool HTMLDocumentEvents2_oncontextmenuEventHandler([MarshalAs(UnmanagedType.Interface), In] IHTMLEventObj pEvtObj);
+}
