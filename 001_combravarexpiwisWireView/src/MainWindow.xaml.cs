@@ -21,6 +21,7 @@ using com.bravarex.piwis.WireView.Code;
 using com.bravarex.piwis.WireView.Configuration;
 using com.bravarex.piwis.WireView.EventArgs;
 using com.bravarex.piwis.WireView.Models;
+using com.bravarex.piwis.WireView.UserControls;
 
 namespace com.bravarex.piwis.WireView
 {

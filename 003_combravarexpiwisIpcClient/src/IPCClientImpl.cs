@@ -725,7 +725,7 @@ namespace com.bravarex.piwis.Ipc.Client
         private void InitDispatcher()
         {
             // Prozess ID der Applikation ermitteln
-            int? currentProcessId = ProcessMethods.GetCurrentProcessId();
+            int? currentProcessId = (int?)ProcessMethods.GetCurrentProcessId();
             // Without a process id no dispatcher can be created, so the client cannot work in
             // either mode.
             if (currentProcessId != null)

@@ -19,7 +19,6 @@ using com.bravarex.piwis.Common.Registry;
 using com.bravarex.piwis.Common.UI;
 using com.bravarex.piwis.Ipc.Client;
 using com.bravarex.piwis.WireView.Configuration;
-using com.bravarex.piwis.WireView.Enums;
 using com.bravarex.piwis.WireView.EventArgs;
 using com.bravarex.piwis.WireView.Interfaces;
 using com.bravarex.piwis.WireView.Services;
@@ -264,6 +263,13 @@ namespace com.bravarex.piwis.WireView.UserControls
             Width = SystemParameters.WorkArea.Width;
             Browser.Height = SystemParameters.WorkArea.Height - 190;
         }
+        private void BrowserOnLoadCompleted(object sender, NavigationEventArgs navigationEventArgs)
+        {
+            BrowserWidth = (int)Browser.RenderSize.Width;
+            BrowserHeight = (int)Browser.RenderSize.Height;
+            RefreshButtonsState();
+        }
+
         private void BrowserOnNavigating(object sender, NavigatingCancelEventArgs navigatingCancelEventArgs)
         {
             if (_cancelRefresh)

@@ -92,7 +92,7 @@ namespace com.bravarex.piwis.Common.Util
         /// <param name="keyName">the key name</param>
         /// <param name="value">the value wich to be inserted</param>
         /// <param name="valueKind">the value kind (e.g. <code>RegistryValueKind.String</code> or <code>RegistryValueKind.DWord</code>)</param>
-        public bool Write(string keyName, object value, RegistryValueKind valueKind)
+        public bool Write(string keyName, object value, RegistryValueKind valueKind = RegistryValueKind.String)
         {
             RegistryKey subKeyObject = null;
             try
