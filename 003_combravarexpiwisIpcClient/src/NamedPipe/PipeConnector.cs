@@ -124,10 +124,10 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe
             {
                 if (Writer != null)
                 {
-                    Logger.LogInfo(string.Format(DebugStrings.DEBUG0006, msg.RawMessage));
                     Writer.WriteLine(msg.RawMessage);
                     Writer.Flush();
                     success = true;
+                    Logger.LogInfo(string.Format(DebugStrings.DEBUG0006, msg.RawMessage, success));
                 }
             }
             catch (ObjectDisposedException ex)
