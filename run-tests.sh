@@ -5,7 +5,8 @@ cd "$(dirname "$0")"
 dotnet build WireView.sln -nologo -v q || exit 1
 out="$PWD/tests/bin/Debug/net48"
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
-(cd "$out" && xvfb-run -a mono "$runner" Tests.dll -xml "$out/results.xml")
+export HOME="$(mktemp -d)"
+(cd "$out" && xvfb-run -a mono "$runner" Tests.dll -noshadow -xml "$out/results.xml")
 status=$?
 if [ -f "$out/results.xml" ]; then
   total=$(grep -o 'total="[0-9]*"' "$out/results.xml" | head -1 | grep -o '[0-9]*')
