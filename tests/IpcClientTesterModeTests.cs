@@ -24,6 +24,7 @@ namespace com.bravarex.piwis.Tests
             CommonRegistry.System = "Tester";
             _client = new IPCClientImpl(EnumApplication.SCHALTPLANVIEWER);
             _listener.Register(_client);
+            TesterStandIn.WaitFor(_tester.Lines, "handshake sync: ");
         }
 
         public void Dispose()

@@ -109,6 +109,7 @@ namespace com.bravarex.piwis.Common
                 {
                     Logger.LogWarning("Helper.ExecuteCommand() timeout, going to kill process: {0}", process.Id);
                     process.Kill();
+                    process.WaitForExit();
                 }
             }
             catch (Exception e)
@@ -147,15 +148,18 @@ namespace com.bravarex.piwis.Common
                     }
                 };
                 var started = process.Start();
-                var standardOutput = process.StartInfo.RedirectStandardOutput ? process.StandardOutput.ReadToEnd() : string.Empty;
-                var standardError = process.StartInfo.RedirectStandardError ? process.StandardError.ReadToEnd() : string.Empty;
+                var standardOutputTask = process.StandardOutput.ReadToEndAsync();
+                var standardErrorTask = process.StandardError.ReadToEndAsync();
                 Logger.LogDebug("Helper.ExecuteCommand() will wait {0} seconds for process exit", timeout);
                 process.WaitForExit(timeout * 1000);
                 if (!process.HasExited)
                 {
                     Logger.LogWarning("Helper.ExecuteCommand() timeout, going to kill process: {0}", process.Id);
                     process.Kill();
+                    process.WaitForExit();
                 }
+                var standardOutput = standardOutputTask.Result;
+                var standardError = standardErrorTask.Result;
                 Logger.LogDebug("Helper.ExecuteCommand() process is done: {0}, Id: {1}, ExitCode: {2}, time: {3} ms.", started, process.Id, process.ExitCode, sw.ElapsedMilliseconds);
                 if (!string.IsNullOrWhiteSpace(standardOutput))
                 {
@@ -204,15 +208,18 @@ namespace com.bravarex.piwis.Common
                         }
             };
             var started = process.Start();
-            var standardOutput = process.StartInfo.RedirectStandardOutput ? process.StandardOutput.ReadToEnd() : string.Empty;
-            var standardError = process.StartInfo.RedirectStandardError ? process.StandardError.ReadToEnd() : string.Empty;
+            var standardOutputTask = process.StandardOutput.ReadToEndAsync();
+            var standardErrorTask = process.StandardError.ReadToEndAsync();
             Logger.LogDebug("Helper.ExecuteCommand() will wait {0} seconds for process exit", timeout);
             process.WaitForExit(timeout * 1000);
             if (!process.HasExited)
             {
                 Logger.LogWarning("Helper.ExecuteCommand() timeout, going to kill process: {0}", process.Id);
                 process.Kill();
+                process.WaitForExit();
             }
+            var standardOutput = standardOutputTask.Result;
+            var standardError = standardErrorTask.Result;
             Logger.LogDebug("Helper.ExecuteCommand() process is done: {0}, Id: {1}, ExitCode: {2}, time: {3} ms and output: {4}.", started, process.Id, process.ExitCode, sw.ElapsedMilliseconds, standardOutput);
             if (!string.IsNullOrWhiteSpace(standardOutput))
             {

@@ -43,8 +43,9 @@ namespace TesterStandIn
                 s2cSync.WaitForConnection();
                 var answers = new StreamWriter(s2cSync) { AutoFlush = true };
                 answers.WriteLine(new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.HANDSHAKE, clientId).RawMessage);
-                Console.WriteLine("handshake sync: " + reader.ReadLine());
+                var handshake = reader.ReadLine();
                 _events = events;
+                Console.WriteLine("handshake sync: " + handshake);
 
                 string line;
                 while ((line = reader.ReadLine()) != null)

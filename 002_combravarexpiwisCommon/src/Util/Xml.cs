@@ -56,7 +56,7 @@ namespace com.bravarex.piwis.Common.Util
             {
                 try
                 {
-                    var selResult = el.Elements(nodeName).Where(m => (string)m.Attribute(attributeName) == attributeValue).First();
+                    var selResult = el.Elements(nodeName).Where(m => (string)m.Attribute(attributeName) == attributeValue).FirstOrDefault();
                     if (selResult != null)
                     {
                         result = selResult.Value;
