@@ -130,6 +130,7 @@ document.getElementById('sheet').onclick = function (e) {
     for (var node = target; node && node.getAttribute; node = node.parentNode) {
         var link = node.getAttribute('xlink:href') || node.getAttribute('href');
         if (node.nodeName.toLowerCase() === 'a' && link) {
+            if (e.preventDefault) e.preventDefault(); else e.returnValue = false;
             var parts = sheets[sheetIndex].split('/');
             parts.pop();
             var folder = parts.join('/') + '/' + link.replace('../', '');
