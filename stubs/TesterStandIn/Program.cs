@@ -33,16 +33,17 @@ namespace TesterStandIn
             using (var s2cSync = new NamedPipeServerStream("ipcPipeS2CSync", PipeDirection.Out))
             using (var c2s = new NamedPipeServerStream("ipcPipeC2S", PipeDirection.InOut))
             {
+                var hello = new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.HANDSHAKE, clientId).RawMessage;
                 Console.WriteLine("ready");
                 s2c.WaitForConnection();
                 var events = new StreamWriter(s2c) { AutoFlush = true };
-                events.WriteLine(new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.HANDSHAKE, clientId).RawMessage);
+                events.WriteLine(hello);
                 c2s.WaitForConnection();
                 var reader = new StreamReader(c2s);
                 Console.WriteLine("handshake: " + reader.ReadLine());
                 s2cSync.WaitForConnection();
                 var answers = new StreamWriter(s2cSync) { AutoFlush = true };
-                answers.WriteLine(new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.HANDSHAKE, clientId).RawMessage);
+                answers.WriteLine(hello);
                 var handshake = reader.ReadLine();
                 _events = events;
                 Console.WriteLine("handshake sync: " + handshake);
