@@ -272,13 +272,18 @@ namespace com.bravarex.piwis.Tests
             Process.Start(new ProcessStartInfo("chmod", @"+x tools/7za.exe ""tools\7za.exe""") { UseShellExecute = false }).WaitForExit();
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "log.txt"), "log");
-            var zip = ZipMethods.CreateZipFile(Path.Combine(folder, "log.txt"));
+            var docs = Directory.CreateDirectory(Path.Combine(folder, "docs")).FullName;
+            File.WriteAllText(Path.Combine(docs, "log.txt"), "log");
+            File.WriteAllText(Path.Combine(docs, "README"), "a file without an extension");
+            var zip = ZipMethods.CreateZipFile(docs);
             try
             {
                 Assert.True(ZipMethods.ProtectZipFile(zip, "secret"));
                 Assert.NotEqual(0, Helper.ExecuteCommand("7za", "t -pwrong \"" + zip + "\""));
                 Assert.Equal(0, Helper.ExecuteCommand("7za", "t -psecret \"" + zip + "\""));
+                Assert.Equal(0, Helper.ExecuteCommandWithOutput("7za", "l -psecret \"" + zip + "\"", out var listing));
+                Assert.Contains("log.txt", listing);
+                Assert.Contains("README", listing);
                 Assert.False(ZipMethods.ProtectZipFile(zip + ".missing", "secret"));
             }
             finally

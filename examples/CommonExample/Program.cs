@@ -1,7 +1,7 @@
 /*
- * Example: writes and reads tester settings in the registry, decodes a licence record, computes a
- * CRC8, zips a folder and protects the zip with a password through tools\7za.exe (which must lie in
- * the current directory; see the README).
+ * Example: writes and reads the language and logging settings in the registry, decodes a licence
+ * record, computes a CRC8, zips a folder and protects the zip with a password through tools\7za.exe
+ * (which must lie in the current directory; see the README).
  */
 using System;
 using System.IO;
@@ -15,11 +15,9 @@ namespace CommonExample
     {
         private static void Main()
         {
-            PiwisRegistry.DealerId = "0815";
+            PiwisRegistry.Language = "fr-FR";
             PiwisRegistry.LoggingEnabled = true;
-            PiwisRegistry.LicenseLastCheckDate = DateTime.UtcNow;
-            Console.WriteLine("dealer: {0}, logging: {1}, last check: {2:O}, language: {3}",
-                PiwisRegistry.DealerId, PiwisRegistry.LoggingEnabled, PiwisRegistry.LicenseLastCheckDate, PiwisRegistry.Language);
+            Console.WriteLine("language: {0}, logging: {1}", PiwisRegistry.Language, PiwisRegistry.LoggingEnabled);
 
             var record = new byte[15];
             System.Text.Encoding.UTF8.GetBytes("0815").CopyTo(record, 0);

@@ -153,8 +153,8 @@ namespace com.bravarex.piwis.Common.Util
                 File.Delete(zipfile);
                 Logger.LogDebug("ZipMethods.ProtectZipFile() going to pack sourcePath: {0} to zip: {1} with password: {2}"
                     , tempPath, zipfile, new string('*', password.Length));
-                var zipArguments = string.Format("a {0} {1} -p{2} -r", QuoteArgument(zipfile), QuoteArgument(tempPath + @"\*.*"), QuoteArgument(password));
-                var loggedZipArguments = string.Format("a {0} {1} -p{2} -r", QuoteArgument(zipfile), QuoteArgument(tempPath + @"\*.*"), new string('*', password.Length));
+                var zipArguments = string.Format("a {0} {1} -p{2} -r", QuoteArgument(zipfile), QuoteArgument(tempPath + @"\*"), QuoteArgument(password));
+                var loggedZipArguments = string.Format("a {0} {1} -p{2} -r", QuoteArgument(zipfile), QuoteArgument(tempPath + @"\*"), new string('*', password.Length));
                 Execute7Zip(zipArguments, loggedZipArguments);
                 Logger.LogDebug("ZipMethods.ProtectZipFile() delete tempPath: {0}", tempPath);
                 Directory.Delete(tempPath, true);
