@@ -19,9 +19,9 @@ namespace com.bravarex.piwis.Tests
             _service.LoadXmlData("en-GB", false);
 
             Assert.Equal(new[] { "GFS" }, Names("0"));
-            Assert.Equal(new[] { "911" }, Names("P1"));
+            Assert.Equal(new[] { "Series A" }, Names("P1"));
             Assert.Equal(new[] { "Model year 2024" }, Names("P1S1"));
-            Assert.Equal(new[] { "911 Carrera Coupe" }, Names("P1S1Y1"));
+            Assert.Equal(new[] { "Model A1 Coupe" }, Names("P1S1Y1"));
             var sheets = _service.GetChildren("P1S1Y1M1");
             Assert.Equal(new[] { "Exterior lights", "Horn" }, sheets.Select(s => s.Name));
             Assert.Equal("/PR0001/ENGLISCH/0001", sheets[0].Path);
@@ -33,8 +33,13 @@ namespace com.bravarex.piwis.Tests
             _service.LoadXmlData("de-DE", false);
 
             Assert.Equal(new[] { "Modelljahr 2024" }, Names("P1S1"));
-            Assert.Equal(new[] { "911 Carrera Coupé" }, Names("P1S1Y1"));
+            Assert.Equal(new[] { "Modell A1 Coupé" }, Names("P1S1Y1"));
             Assert.Equal(new[] { "Außenbeleuchtung", "Signalhorn" }, Names("P1S1Y1M1"));
+
+            // fr-FR has no langMap entry: each level keeps its own kdview
+            _service.LoadXmlData("fr-FR", false);
+            Assert.Equal(new[] { "MJ2024" }, Names("P1S1"));
+            Assert.Equal(new[] { "Model A1" }, Names("P1S1Y1"));
         }
 
         [Fact]
@@ -62,9 +67,9 @@ namespace com.bravarex.piwis.Tests
         {
             _service.LoadXmlData("en-GB", false);
 
-            Assert.Equal("P1S1Y1M1", _service.GetChildTitle("P1S1Y1", "911 Carrera", true).Id);
-            Assert.Null(_service.GetChildTitle("P1S1Y1", "911 Carrera", false));
-            Assert.Equal("P1S1Y1M1", _service.GetChildTitle("P1S1Y1", "911 Carrera (992)", false).Id);
+            Assert.Equal("P1S1Y1M1", _service.GetChildTitle("P1S1Y1", "Model A1", true).Id);
+            Assert.Null(_service.GetChildTitle("P1S1Y1", "Model A1", false));
+            Assert.Equal("P1S1Y1M1", _service.GetChildTitle("P1S1Y1", "Model A1 (A1)", false).Id);
             Assert.Null(_service.GetChildTitle("P1S1Y1M1", "Wipers", false));
         }
 

@@ -3,6 +3,7 @@
  * through window.external (HtmlHelper), and serves the functions the toolbar invokes.
  */
 var sheets = [], sheetIndex = -1, scale = 1;
+var languageFolders = { DE: 'DEUTSCH', EN: 'ENGLISCH', FR: 'FRANZOESISCH', IT: 'ITALIENISCH', ES: 'SPANISCH' };
 var zoomMode = false, selectMode = false, filterMode = false, helpMode = false;
 
 window.onerror = function (message, url, line) {
@@ -28,6 +29,18 @@ function showSheet(folder) {
     scale = 1;
     applyScale();
     window.external.SetOverviewSvg(path);
+    // WireViewBrowser loads the new thumbnail on its timer: place the box again once it is in
+    setTimeout(updateOverviewBox, 250);
+}
+
+// The same sheet from the folder of the address's language where it exists, else the folder as given.
+function folderForLanguage(folder, language) {
+    var target = '/' + (languageFolders[language] || 'ENGLISCH') + '/';
+    for (var key in languageFolders) {
+        var other = folder.replace('/' + languageFolders[key] + '/', target);
+        if (language && other !== folder && window.external.GetSvg(window.external.GetSvgPath(other) + '/sheet.svg', true)) return other;
+    }
+    return folder;
 }
 
 function openSheet(folder) {
@@ -148,4 +161,7 @@ document.getElementById('sheet').onclick = function (e) {
     }
 };
 
-openSheet(decodeURIComponent(window.location.hash.split('#')[1] || ''));
+var address = decodeURIComponent(window.location.hash).split('#');
+var givenFolder = address[1] || '', shownFolder = folderForLanguage(givenFolder, address[2]);
+openSheet(shownFolder);
+if (shownFolder !== givenFolder) window.external.UpdateTitle(shownFolder + '/sheet.svg');

@@ -80,7 +80,7 @@ namespace com.bravarex.piwis.WireView.Services
                         {
                             string level3NodeId = level3Node.Attributes["id"].Value;
                             string level3NodeTitle = level3Node.Attributes["title"].Value;
-                            string level3NodeName = level2NodeName;
+                            string level3NodeName = level3Node.Attributes["kdview"].Value;
 
                             var mylanguages =
                                 (level3Node.Attributes["langMap"] != null

@@ -627,7 +627,7 @@ namespace com.bravarex.piwis.WireView.UserControls
                 _svgProjectPath = path;
 
                 string workDir = WireViewConstants.WireViewBaseDirectory.Replace('/', '\\');
-                _source = new Uri(workDir + "/index.html#" + path + "#" + language, UriKind.RelativeOrAbsolute);
+                _source = new Uri(new Uri(workDir + "/index.html").AbsoluteUri + "#" + path + "#" + language);
 
                 if (Browser.IsLoaded)
                 {

@@ -293,6 +293,8 @@ namespace com.bravarex.piwis.WireView.UserControls
             if (level > 2)
             {
                 ListView3.SelectedIndex = _clientSelectedIndex[2]; 
+
+                Level3ItemSelected(ListView3.SelectedItem);
             }
 
             if (level > 3)
@@ -425,6 +427,10 @@ namespace com.bravarex.piwis.WireView.UserControls
             {
                 Level5ItemSelected(projectItem);
             }
+            else if (sender == ListView1) Level1ItemSelected(projectItem);
+            else if (sender == ListView2) Level2ItemSelected(projectItem);
+            else if (sender == ListView3) Level3ItemSelected(projectItem);
+            else if (sender == ListView4) Level4ItemSelected(projectItem);
         }
 
         private void Level5ItemSelected(object obj)
