@@ -35,10 +35,11 @@ function showSheet(folder) {
 
 // The same sheet from the folder of the address's language where it exists, else the folder as given.
 function folderForLanguage(folder, language) {
+    if (!language) return folder;
     var target = '/' + (languageFolders[language] || 'ENGLISCH') + '/';
     for (var key in languageFolders) {
         var other = folder.replace('/' + languageFolders[key] + '/', target);
-        if (language && other !== folder && window.external.GetSvg(window.external.GetSvgPath(other) + '/sheet.svg', true)) return other;
+        if (other !== folder && window.external.GetSvg(window.external.GetSvgPath(other) + '/sheet.svg', true)) return other;
     }
     return folder;
 }
