@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using com.bravarex.piwis.Common;
 using com.bravarex.piwis.Common.Logging;
@@ -210,6 +211,19 @@ namespace com.bravarex.piwis.Tests
         }
 
         [Fact]
+        public void ActiveIpVersionIsAnnouncedWhenEitherFlagChanges()
+        {
+            var config = new NetworkConfig { IpV4Active = true };
+            var changed = new System.Collections.Generic.List<string>();
+            config.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            config.IpV6Active = true;
+
+            Assert.Contains("ActiveIpVersion", changed);
+            Assert.Equal("IPv4/IPv6", config.ActiveIpVersion);
+        }
+
+        [Fact]
         public void RequiredIfSkipsWhenItsConditionDoesNotHold()
         {
             var properties = new IpV4Properties { DhcpEnabled = true, DnsDhcpEnabled = true };
@@ -285,6 +299,10 @@ namespace com.bravarex.piwis.Tests
                 Assert.Contains("log.txt", listing);
                 Assert.Contains("README", listing);
                 Assert.False(ZipMethods.ProtectZipFile(zip + ".missing", "secret"));
+                var broken = Path.Combine(folder, "broken.zip");
+                File.WriteAllText(broken, "not a zip");
+                Assert.False(ZipMethods.ProtectZipFile(broken, "secret"));
+                Assert.Equal("not a zip", File.ReadAllText(broken));
             }
             finally
             {
@@ -324,6 +342,25 @@ namespace com.bravarex.piwis.Tests
             Assert.Equal("", Xml.GetNodeValueByAttribute(file, "item", "key", "c"));
             Assert.Equal("", Xml.GetNodeValueByAttribute(file + ".missing", "item", "key", "a"));
             File.Delete(file);
+        }
+
+        [Fact]
+        public void PointHasTheNativeLayout()
+        {
+            Assert.Equal(8, Marshal.SizeOf<POINT>());
+            var native = Marshal.AllocHGlobal(8);
+            try
+            {
+                Marshal.WriteInt32(native, 0, 640);
+                Marshal.WriteInt32(native, 4, 480);
+                var point = Marshal.PtrToStructure<POINT>(native);
+                Assert.Equal(640, point.X);
+                Assert.Equal(480, point.Y);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(native);
+            }
         }
 
         [Fact]

@@ -55,8 +55,8 @@ namespace com.bravarex.piwis.Tests
         public void WindowsBaseTypesAreReachedByReflection()
         {
             Assert.Equal("Escape", ReflectionHelper.GetEnumValue(ReflectionHelper.WindowsBaseAssembly, "System.Windows.Input.Key", "Escape").ToString());
-            Point point = new POINT(1.5, 2);
-            Assert.Equal(new Point(1.5, 2), point);
+            Point point = new POINT(640, 480);
+            Assert.Equal(new Point(640, 480), point);
         }
     }
 }

@@ -90,7 +90,8 @@ namespace com.bravarex.piwis.Common
         private static int ExecuteCommand(string command, string arguments, int timeout = 300)
         {
             Logger.LogDebug("Helper.ExecuteCommand() command: {0}, arguments: {1}, timeout: {2}", command, arguments, timeout);
-            var process = new Process
+            var exitCode = -1;
+            using var process = new Process
             {
                 StartInfo =
                 {
@@ -111,6 +112,7 @@ namespace com.bravarex.piwis.Common
                     process.Kill();
                     process.WaitForExit();
                 }
+                exitCode = process.ExitCode;
             }
             catch (Exception e)
             {
@@ -118,9 +120,9 @@ namespace com.bravarex.piwis.Common
             }
             finally
             {
-                Logger.LogDebug("Helper.ExecuteCommand() exitCode: {0}", process.ExitCode);
+                Logger.LogDebug("Helper.ExecuteCommand() exitCode: {0}", exitCode);
             }
-            return process.ExitCode;
+            return exitCode;
         }
 
         public static int ExecuteCommand(string command, string arguments, string redirectOutputFileName = "", int timeout = 10)
@@ -134,7 +136,7 @@ namespace com.bravarex.piwis.Common
                 {
                     return ExecuteCommand(command, arguments, timeout);
                 }
-                var process = new Process
+                using var process = new Process
                 {
                     StartInfo =
                     {
@@ -194,7 +196,7 @@ namespace com.bravarex.piwis.Common
                 redirectedOutput = "";
                 return ExecuteCommand(command, arguments, timeout);
             }
-            var process = new Process
+            using var process = new Process
             {
                 StartInfo =
                         {

@@ -8,6 +8,10 @@ namespace com.bravarex.piwis.Common.Attributes
     {
         protected override ValidationResult IsValid(object value, ValidationContext validationContext)
         {
+            if (value == null)
+            {
+                return ValidationResult.Success;
+            }
             try
             {
                 var memberResults = new System.Collections.Generic.List<ValidationResult>();

@@ -79,7 +79,7 @@ namespace com.bravarex.piwis.Common.Models
 
         private Task ValidateAsync()
         {
-            return Task.Run(() => Validate());
+            return Task.Run(() => { lock (_lock) Validate(); });
         }
 
 

@@ -91,7 +91,7 @@ namespace com.bravarex.piwis.Common.Models
                 _ipV4Active = value;
                 NotifyPropertyChanged("IpV4Active");
                 // ActiveIpVersion has no setter of its own, so this notification is what refreshes
-                // bindings to it when IPv4 is switched.
+                // bindings to it when IPv4 is switched; IpV6Active does the same.
                 NotifyPropertyChanged("ActiveIpVersion");
             }
         }
@@ -112,6 +112,7 @@ namespace com.bravarex.piwis.Common.Models
 
                 _ipV6Active = value;
                 NotifyPropertyChanged("IpV6Active");
+                NotifyPropertyChanged("ActiveIpVersion");
             }
         }
 

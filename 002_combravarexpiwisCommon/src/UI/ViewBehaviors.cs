@@ -31,8 +31,14 @@ namespace com.bravarex.piwis.Common.UI
             var command = e.NewValue as ICommand;
             if (fe != null && command != null)
             {
-                fe.Unloaded += (o, args) => command.Execute(null);
+                fe.Unloaded -= OnUnloaded;
+                fe.Unloaded += OnUnloaded;
             }
+        }
+
+        private static void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            GetUnloadedCommand((DependencyObject)sender)?.Execute(null);
         }
 
         #endregion

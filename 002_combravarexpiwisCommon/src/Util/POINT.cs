@@ -1,6 +1,6 @@
 /*
- * Holds a double X and Y and converts implicitly both ways with the WPF Point, so either type can
- * be passed where the other is expected.
+ * Holds X and Y as 32-bit ints, the layout of the native POINT, and converts implicitly both ways
+ * with the WPF Point, so either type can be passed where the other is expected.
  */
 using System.Windows;
 
@@ -8,13 +8,13 @@ namespace com.bravarex.piwis.Common.Util
 {
     public struct POINT
     {
-        public double X;
-        public double Y;
+        public int X;
+        public int Y;
 
         public POINT(double x, double y)
         {
-            X = x;
-            Y = y;
+            X = (int)x;
+            Y = (int)y;
         }
 
         public POINT(Point pt) : this(pt.X, pt.Y) { } 

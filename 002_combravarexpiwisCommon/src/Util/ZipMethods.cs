@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using com.bravarex.piwis.Common.Logging;
 using System.Security.Permissions;
 
@@ -30,6 +31,8 @@ namespace com.bravarex.piwis.Common.Util
         {
             Logger.LogDebug("ZipMethods.CreateZipFile() files.count: {0}, zipLocation: {1} archivePrefix: {2}"
                 , files.Length, zipLocation, archivePrefix);
+            DirectoryInfo tempDir = null;
+            var zipFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             try
             {
                 if (files.Length < 1)
@@ -37,7 +40,7 @@ namespace com.bravarex.piwis.Common.Util
                     return string.Empty;
                 }
                 //create temp directory
-                DirectoryInfo tempDir = CreateTempPath();
+                tempDir = CreateTempPath();
                 Logger.LogDebug("ZipMethods.CreateZipFile() tempDir: {0}", tempDir);
                 //copy files and directories to the temp directory
                 foreach (string fileName in files)
@@ -62,8 +65,6 @@ namespace com.bravarex.piwis.Common.Util
                     ? $"{archivePrefix}_{DateTime.Now:yyyyMMdd-HHmmssfff}-{Thread.CurrentThread.ManagedThreadId}.zip"
                     : $"{Path.GetFileNameWithoutExtension(files[0])}.zip";
                 Logger.LogDebug("ZipMethods.CreateZipFile() archiveName: {0}", archiveName);
-                var zipFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-
                 Logger.LogDebug("ZipMethods.CreateZipFile() zipFile: {0}", zipFile);
                 ZipFile.CreateFromDirectory(tempDir.FullName, zipFile);
 
@@ -83,6 +84,7 @@ namespace com.bravarex.piwis.Common.Util
             catch (Exception exception)
             {
                 Logger.LogError("Error in CreateZipFile, ZipMethods Class", exception);
+                if (tempDir != null) CleanUp(tempDir.FullName, zipFile);
                 return string.Empty;
             }
         }
@@ -103,7 +105,7 @@ namespace com.bravarex.piwis.Common.Util
             }
         }
 
-        internal static void Execute7Zip(string arguments, string loggedArguments = null)
+        internal static int Execute7Zip(string arguments, string loggedArguments = null)
         {
             Logger.LogDebug("ZipMethods.Execute7Zip() arguments: {0}", loggedArguments ?? arguments);
             var startinfo = new ProcessStartInfo
@@ -116,10 +118,11 @@ namespace com.bravarex.piwis.Common.Util
                 CreateNoWindow = true,
                 UseShellExecute = false,
             };
-            var process = new Process { StartInfo = startinfo };
+            using var process = new Process { StartInfo = startinfo };
             process.Start();
+            var errorTask = startinfo.RedirectStandardError ? process.StandardError.ReadToEndAsync() : Task.FromResult(string.Empty);
             var output = startinfo.RedirectStandardOutput ? process.StandardOutput.ReadToEnd() : string.Empty;
-            var error = startinfo.RedirectStandardError ? process.StandardError.ReadToEnd() : string.Empty;
+            var error = errorTask.Result;
             if (!string.IsNullOrWhiteSpace(output))
             {
                 Logger.LogDebug("ZipMethods.Execute7Zip() output: {0}", output);
@@ -129,6 +132,7 @@ namespace com.bravarex.piwis.Common.Util
                 Logger.LogWarning("ZipMethods.Execute7Zip() error: {0}", error);
             }
             process.WaitForExit();
+            return process.ExitCode;
         }
 
         public static bool ProtectZipFile(string zipfile, string password)
@@ -148,14 +152,23 @@ namespace com.bravarex.piwis.Common.Util
                 }
                 Logger.LogDebug("ZipMethods.ProtectZipFile() going to unpack zip: {0} to sourcePath: {1}", zipfile, tempPath);
                 var unpackArguments = string.Format("x {0} -o{1}", QuoteArgument(zipfile), QuoteArgument(tempPath));
-                Execute7Zip(unpackArguments);
+                if (Execute7Zip(unpackArguments) != 0)
+                {
+                    Logger.LogWarning("ZipMethods.ProtectZipFile() unpack of zip: {0} failed, zip is kept", zipfile);
+                    Directory.Delete(tempPath, true);
+                    return false;
+                }
                 Logger.LogDebug("ZipMethods.ProtectZipFile() going to delete zip: {0}", zipfile);
                 File.Delete(zipfile);
                 Logger.LogDebug("ZipMethods.ProtectZipFile() going to pack sourcePath: {0} to zip: {1} with password: {2}"
                     , tempPath, zipfile, new string('*', password.Length));
                 var zipArguments = string.Format("a {0} {1} -p{2} -r", QuoteArgument(zipfile), QuoteArgument(tempPath + @"\*"), QuoteArgument(password));
                 var loggedZipArguments = string.Format("a {0} {1} -p{2} -r", QuoteArgument(zipfile), QuoteArgument(tempPath + @"\*"), new string('*', password.Length));
-                Execute7Zip(zipArguments, loggedZipArguments);
+                if (Execute7Zip(zipArguments, loggedZipArguments) != 0)
+                {
+                    Logger.LogWarning("ZipMethods.ProtectZipFile() pack to zip: {0} failed, files are kept in: {1}", zipfile, tempPath);
+                    return false;
+                }
                 Logger.LogDebug("ZipMethods.ProtectZipFile() delete tempPath: {0}", tempPath);
                 Directory.Delete(tempPath, true);
                 return true;

@@ -115,7 +115,7 @@ namespace com.bravarex.piwis.Common.Validators
             {
 
                 return new ValidationResult(
-                        Helper.FindResource("ValidationIpAddressV4"),
+                        Helper.FindResource("ValidationIpAddressV6"),
                         new List<String>
                             {
                                 context.MemberName
