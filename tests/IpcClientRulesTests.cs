@@ -40,6 +40,24 @@ namespace com.bravarex.piwis.Tests
             Assert.Null(new IPCVciStatus(new[] { "a", "b" }).Status);
         }
 
+        /// <summary>Plays the tester's side of both handshakes; returns the writer of the event pipe.</summary>
+        private static StreamWriter Handshake(PipeConnector connector, NamedPipeServerStream s2c,
+            NamedPipeServerStream s2cSync, NamedPipeServerStream c2s)
+        {
+            var open = Task.Run(() => connector.OpenConnection());
+            s2c.WaitForConnection();
+            var events = new StreamWriter(s2c) { AutoFlush = true };
+            events.WriteLine("77777700000000" + "1");
+            c2s.WaitForConnection();
+            var reader = new StreamReader(c2s);
+            reader.ReadLine();
+            s2cSync.WaitForConnection();
+            new StreamWriter(s2cSync) { AutoFlush = true }.WriteLine("77777700000000" + "1");
+            reader.ReadLine();
+            Assert.True(open.Result);
+            return events;
+        }
+
         [Fact]
         public void MessagesFromAnotherProcessAreDropped()
         {
@@ -50,17 +68,7 @@ namespace com.bravarex.piwis.Tests
             {
                 var received = new ConcurrentQueue<string>();
                 connector.OnMessageReceived += (s, e) => received.Enqueue(e.IncomingMessage.RawMessage);
-                var open = Task.Run(() => connector.OpenConnection());
-                s2c.WaitForConnection();
-                var events = new StreamWriter(s2c) { AutoFlush = true };
-                events.WriteLine("77777700000000" + "1");
-                c2s.WaitForConnection();
-                var reader = new StreamReader(c2s);
-                reader.ReadLine();
-                s2cSync.WaitForConnection();
-                new StreamWriter(s2cSync) { AutoFlush = true }.WriteLine("77777700000000" + "1");
-                reader.ReadLine();
-                Assert.True(open.Result);
+                var events = Handshake(connector, s2c, s2cSync, c2s);
 
                 events.WriteLine("88888800000100xx-XX");
                 events.WriteLine("77777700000100de-DE");
@@ -68,6 +76,24 @@ namespace com.bravarex.piwis.Tests
                 TesterStandIn.WaitFor(received, "de-DE");
                 Thread.Sleep(200);
                 Assert.DoesNotContain(received, m => m.Contains("xx-XX"));
+            }
+        }
+
+        [Fact]
+        public void SyncRequestEndsWhenTheTesterClosesItsAnswerPipe()
+        {
+            using (var s2c = new NamedPipeServerStream("ipcPipeS2C", PipeDirection.Out))
+            using (var s2cSync = new NamedPipeServerStream("ipcPipeS2CSync", PipeDirection.Out))
+            using (var c2s = new NamedPipeServerStream("ipcPipeC2S", PipeDirection.InOut))
+            using (var connector = new PipeConnector(EnumApplication.GFS))
+            {
+                Handshake(connector, s2c, s2cSync, c2s);
+                s2cSync.Dispose();
+
+                var request = Task.Run(() => connector.SendSyncMessage(new IPCMessage("0000", "2100")));
+
+                Assert.True(request.Wait(5000));
+                Assert.Empty(request.Result.MsgData);
             }
         }
     }

@@ -575,7 +575,7 @@ namespace com.bravarex.piwis.Ipc.Client
             // Nachricht senden
             if (!_devMode) this._dispatcher.SendMessage("0302", "0000");
             // Fall Entwicklungsumgebung
-            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0301"));
+            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0302"));
         }
         #endregion
 

@@ -152,10 +152,12 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe
 
             if (SendMessage(msg))
             {
-                respMsg = new IPCMessage(ReadMessage(ReaderSync));
-                while (respMsg.MsgType != msg.MsgType)
+                string line = ReadMessage(ReaderSync);
+                respMsg = new IPCMessage(line ?? string.Empty);
+                while (line != null && respMsg.MsgType != msg.MsgType)
                 {
-                    respMsg = new IPCMessage(ReadMessage(ReaderSync));
+                    line = ReadMessage(ReaderSync);
+                    respMsg = new IPCMessage(line ?? string.Empty);
                 }
             }
             return respMsg;
@@ -181,7 +183,7 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe
             bool success = false;
             if (reader != null)
             {
-                IPCMessage handshakeIn = new IPCMessage(ReadMessage(reader));
+                IPCMessage handshakeIn = new IPCMessage(ReadMessage(reader) ?? string.Empty);
                 if (handshakeIn.MsgData != null)
                 {
                     if (handshakeIn.MsgData.Length == 1)
@@ -235,6 +237,7 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe
             catch (IOException ex)
             {
                 Logger.LogError(ErrorStrings.ERROR0021, ex);
+                line = null;
             }
 
             return line;

@@ -102,8 +102,11 @@ namespace com.bravarex.piwis.Ipc.Client.Util
             {
                 OpenReadWrite();
                 Logger.LogDebug(DebugStrings.DEBUG0002, keyName, value, valueKind.ToString());
-                _subKey.SetValue(keyName, value, valueKind);
-                result = true;
+                if (_subKey != null)
+                {
+                    _subKey.SetValue(keyName, value, valueKind);
+                    result = true;
+                }
             }
             catch (ArgumentNullException anEx)
             {
@@ -112,7 +115,7 @@ namespace com.bravarex.piwis.Ipc.Client.Util
             catch (ArgumentException aEx)
             {
                 // valueKind does not match the kind of the value stored in the registry
-                Logger.LogError(ErrorStrings.ERROR0006, aEx, _subKey.GetValueKind(keyName), valueKind);
+                Logger.LogError(ErrorStrings.ERROR0006, aEx, _subKey.GetValueNames().Contains(keyName) ? _subKey.GetValueKind(keyName) : RegistryValueKind.Unknown, valueKind);
             }
             catch (ObjectDisposedException oEx)
             {
