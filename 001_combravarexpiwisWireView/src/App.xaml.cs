@@ -159,6 +159,7 @@ namespace com.bravarex.piwis.WireView
             // data
             if (!Directory.Exists(dataFolder))
             {
+                ret = false;
                 Logger.LogError(string.Format("Data folder {0} does not exist", dataFolder));
             }
             else

@@ -127,8 +127,6 @@ namespace com.bravarex.piwis.WireView.Code
                     fs.Write(dataHeader, 0, dataHeader.Length);
                     Byte[] dataContent = new UTF8Encoding(true).GetBytes(svg);
                     fs.Write(dataContent, 0, dataContent.Length);
-                    Byte[] endFile = new Byte[1];                                  
-                    fs.Write(endFile, 0, endFile.Length);
                 }
                 return true;
             }
@@ -154,7 +152,7 @@ namespace com.bravarex.piwis.WireView.Code
             string level5 = id.Split(new char[] { '#' })[0].Split(new char[] { '/' })[1];
             if (level5 == string.Empty)
                 return SvgViewName;
-            return Level5List.FindLast(p => p.Path.Substring(p.Path.Length - level5.Length) == level5).Name;
+            return Level5List.FindLast(p => p.Path.EndsWith(level5, StringComparison.Ordinal))?.Name ?? SvgViewName;
         }
 
         public bool FileExist(string path)
@@ -230,7 +228,7 @@ namespace com.bravarex.piwis.WireView.Code
         public string GetCurrentLanguage()
         {
             string language = "ENU";
-            if (Thread.CurrentThread.CurrentCulture.ThreeLetterISOLanguageName != language)
+            if (Thread.CurrentThread.CurrentCulture.ThreeLetterISOLanguageName != "eng")
                 language = Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName.ToUpper();            
             if (language == "JA")
                 language = "JP";

@@ -39,12 +39,12 @@ namespace com.bravarex.piwis.WireView.Services
 
                         float ratio = svgDoc.ViewBox.Width / svgDoc.ViewBox.Height;
                         int width = (int)(height * ratio);
-                        var bitmap = new Bitmap((int) svgDoc.Width.Value, (int) svgDoc.Height.Value);
-                        var graphics = Graphics.FromImage(bitmap);
+                        using var bitmap = new Bitmap((int) svgDoc.Width.Value, (int) svgDoc.Height.Value);
+                        using var graphics = Graphics.FromImage(bitmap);
                         graphics.Clear(Color.White);
 
 
-                        var drawingBitmap = svgDoc.Draw((int) svgDoc.Width.Value, (int) svgDoc.Height.Value);
+                        using var drawingBitmap = svgDoc.Draw((int) svgDoc.Width.Value, (int) svgDoc.Height.Value);
                         Image image = drawingBitmap;
                         graphics.DrawImage(image, 0, 0, (int) svgDoc.Width.Value, (int) svgDoc.Height.Value);
 

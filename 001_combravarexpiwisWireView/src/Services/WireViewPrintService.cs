@@ -135,14 +135,14 @@ namespace com.bravarex.piwis.WireView.Services
                     {
                         errorMsg = ex.Message;
                     }
-                    if (numberOfRetries >= maximumRetries) break;
+                    if (numberOfRetries >= maximumRetries || cancelToken.IsCancellationRequested) break;
 
                     Thread.Sleep(1000);
                     CleanUp();
                     Thread.Sleep(2000);
                 }
 
-                if (done == null || !(bool)done)
+                if ((done == null || !(bool)done) && !cancelToken.IsCancellationRequested)
                     MessageBox.Show(string.Format("{0}: {1}", Application.Current.TryFindResource("PrintError").ToString(), errorMsg), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
 
                 return done;
@@ -230,7 +230,7 @@ namespace com.bravarex.piwis.WireView.Services
         /// <returns></returns>
         private int CalculateNrPages(int fullWidth, int pageWidth)
         {
-            return (fullWidth / pageWidth) + 1;
+            return (fullWidth + pageWidth - 1) / pageWidth;
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace com.bravarex.piwis.WireView.Services
             }
 
             Logger.LogDebug(string.Format("WireViewPrintService.CreatePDFDocument(): Start Process<{0}> Arguments<{1}>", exeName, arguments));
-            Process proCon = new Process();
+            using Process proCon = new Process();
             proCon.StartInfo.FileName = exeName;
             proCon.StartInfo.WorkingDirectory = pdfPrintToolsDir;
             proCon.StartInfo.Arguments = arguments;
@@ -327,7 +327,7 @@ namespace com.bravarex.piwis.WireView.Services
                 throw new Exception(errorMsg);
             }
 
-            Process proCon = new Process();
+            using Process proCon = new Process();
             proCon.StartInfo.FileName = exeName;
             proCon.StartInfo.WorkingDirectory = pdfPrintToolsDir;
             proCon.StartInfo.Arguments = arguments;

@@ -527,10 +527,11 @@ namespace com.bravarex.piwis.WireView.UserControls
 
         private void OnTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            if (_wireViewPrintService.PrintJobTaskStatus() != TaskStatus.RanToCompletion) return;
+            var status = _wireViewPrintService.PrintJobTaskStatus();
+            if (status != TaskStatus.RanToCompletion && status != TaskStatus.Canceled && status != TaskStatus.Faulted) return;
 
-            _printerTimer.Enabled = false;
-            if (!_printDialog.IsVisible) return;
+            ((Timer)sender).Dispose();
+            if (!_printDialog.Dispatcher.Invoke(() => _printDialog.IsVisible)) return;
             if (_printDialog.Dispatcher.CheckAccess())
             {
                 _printDialog.Close();
@@ -677,7 +678,7 @@ namespace com.bravarex.piwis.WireView.UserControls
             Logger.LogDebug("WireViewBrowser.LoadOverviewSvg() Loading overlay: {0}", path);
             try
             {
-                Bitmap bitmap = _viewOverviewService.LoadOverviewSvg(path, (int)ControlBar.ActualHeight);
+                using Bitmap bitmap = _viewOverviewService.LoadOverviewSvg(path, (int)ControlBar.ActualHeight);
 
 
 
@@ -756,7 +757,8 @@ namespace com.bravarex.piwis.WireView.UserControls
                 {
                     BackupOverviewSvg = OverviewSvg;
 
-                    LoadOverviewSvg(OverviewSvg);
+                    var path = OverviewSvg;
+                    Dispatcher.Invoke(DispatcherPriority.Normal, new ThreadStart(() => LoadOverviewSvg(path)));
                 }
             }
             PositionOverviewBox();

@@ -185,8 +185,9 @@ namespace com.bravarex.piwis.WireView.UserControls
                 return null;
             }
             
-            catch (Exception)
+            catch (Exception e)
             {
+                Logger.LogError("WireViewSelector.GetIpcItem() ", e);
                 return null;
             }
         }
@@ -248,8 +249,9 @@ namespace com.bravarex.piwis.WireView.UserControls
                 return null;
             }
 
-            catch (Exception)
+            catch (Exception e)
             {
+                Logger.LogError("WireViewSelector.GetNewIpcItem() ", e);
                 return null;
             }
         }
@@ -276,11 +278,14 @@ namespace com.bravarex.piwis.WireView.UserControls
             Thread.CurrentThread.CurrentUICulture = newCultureInfo;
 
             _service.LoadXmlData(Thread.CurrentThread.CurrentCulture.Name, IsMotorsport);
+            Level1 = new ObservableCollection<ProjectItem>(_service.GetChildren("0"));
 
             var level = _actLevel;
             if (level > 0)
             {
                 ListView1.SelectedIndex = _clientSelectedIndex[0]; 
+
+                Level1ItemSelected(ListView1.SelectedItem);
             }
 
             if (level > 1)
