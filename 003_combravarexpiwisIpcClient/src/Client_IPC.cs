@@ -296,24 +296,24 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe {
 
         private void DispatchIncomingMessage(IPCMessage incomingMessage) {
             switch (incomingMessage.MsgType) {
-                case "0100":
+                case MessageTypes.CHANGE_LANGUAGE:
                     RaiseIncomingMessageEvent(incomingMessage);
                     break;
-                case "0201":
+                case MessageTypes.START_LOGGING:
                     RaiseIncomingMessageEvent(incomingMessage);
                     break;
-                case "0300":
+                case MessageTypes.PPN_USER_LOGINTO:
                     RaiseIncomingMessageEvent(incomingMessage);
                     break;
-                case "0301":
+                case MessageTypes.PPN_USER_LOGOUT:
                     RaiseIncomingMessageEvent(incomingMessage);
                     break;                    
-                case "0610":
+                case MessageTypes.FUNCTION_GET_MDACOOKIE:
                     if (incomingMessage.MsgData == null || incomingMessage.MsgData.Length == 0) {
                         RaiseIncomingMessageEvent(incomingMessage);
                     }
                     break;
-                case "2000":
+                case MessageTypes.REFRESH_APPLICATION:
                     RaiseIncomingMessageEvent(incomingMessage);
                     break;
                 default:
@@ -339,7 +339,7 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe {
         }
 
         public IPCTesterInfo GetTesterInfoSync() {
-            IPCMessage msg = new IPCMessage("0000", "2100");
+            IPCMessage msg = new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.TESTER_INFORMATION);
             Logger.LogInfo(Resources.InfoStrings.INFO0003, msg.RawMessage);
             IPCTesterInfo info = new IPCTesterInfo();
             if (CheckConnection()) {
@@ -353,7 +353,7 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe {
 
         public IPCVciStatus GetVciStatusSync()
         {
-            IPCMessage msg = new IPCMessage("0000", "2300");
+            IPCMessage msg = new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.VCI_STATUS);
             Logger.LogInfo(Resources.InfoStrings.INFO0003, msg.RawMessage);
             IPCVciStatus info = new IPCVciStatus();
             if (CheckConnection())
@@ -368,7 +368,7 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe {
         }
 
         public bool IsMotorsportTesterSync() {
-            IPCMessage msg = new IPCMessage("0000", "2400");
+            IPCMessage msg = new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.MOTORSPORT_TESTER);
             Logger.LogInfo(Resources.InfoStrings.INFO0003, msg.RawMessage);
             if (!CheckConnection())
                 return false;
@@ -377,7 +377,7 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe {
         }
 
         public string GetPDMLocationSync() {
-            IPCMessage msg = new IPCMessage("0000", "2200");
+            IPCMessage msg = new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.PDM_LOCATION);
             Logger.LogInfo(Resources.InfoStrings.INFO0003, msg.RawMessage);
             string resp = string.Empty;
             if (CheckConnection()) {
@@ -390,7 +390,7 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe {
         }
 
         public string GetMDACookieSync() {
-            IPCMessage msg = new IPCMessage("0000", "0610");
+            IPCMessage msg = new IPCMessage(ErrorTypes.NO_ERROR, MessageTypes.FUNCTION_GET_MDACOOKIE);
             Logger.LogInfo(Resources.InfoStrings.INFO0003, msg.RawMessage);
             string resp = "";
             if (CheckConnection()) {

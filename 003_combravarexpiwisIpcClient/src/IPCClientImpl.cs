@@ -191,7 +191,7 @@ namespace com.bravarex.piwis.Ipc.Client
             if (!_devMode)
             {
                 // Applikation auf dem Tester starten
-                this._dispatcher.SendMessage("1003", "0000", args);
+                this._dispatcher.SendMessage(MessageTypes.START_APPLICATION_GFS, ErrorTypes.NO_ERROR, args);
             }
             else
             {
@@ -211,7 +211,7 @@ namespace com.bravarex.piwis.Ipc.Client
             if (!_devMode)
             {
                 // Applikation auf dem Tester starten
-                this._dispatcher.SendMessage("1008", "0000", args);
+                this._dispatcher.SendMessage(MessageTypes.START_APPLICATION_BROWSER, ErrorTypes.NO_ERROR, args);
             }
             else
             {
@@ -230,7 +230,7 @@ namespace com.bravarex.piwis.Ipc.Client
             if (!_devMode)
             {
                 // Applikation auf dem Tester starten
-                this._dispatcher.SendMessage("1007", "0000", args);
+                this._dispatcher.SendMessage(MessageTypes.START_APPLICATION_MEASUREMENT, ErrorTypes.NO_ERROR, args);
             }
             else
             {
@@ -251,7 +251,7 @@ namespace com.bravarex.piwis.Ipc.Client
             if (!_devMode)
             {
                 // Applikation auf dem Tester starten
-                this._dispatcher.SendMessage("1000", "0000", args);
+                this._dispatcher.SendMessage(MessageTypes.START_APPLICATION_PIDT, ErrorTypes.NO_ERROR, args);
             }
             else
             {
@@ -277,7 +277,7 @@ namespace com.bravarex.piwis.Ipc.Client
             if (!_devMode)
             {
                 // Applikation auf dem Tester starten
-                this._dispatcher.SendMessage("1006", "0000", args);
+                this._dispatcher.SendMessage(MessageTypes.START_APPLICATION_CIRCUIT_BOARDS_VIEWER, ErrorTypes.NO_ERROR, args);
             }
             else
             {
@@ -296,7 +296,7 @@ namespace com.bravarex.piwis.Ipc.Client
             if (!_devMode)
             {
                 // Applikation auf dem Tester starten
-                this._dispatcher.SendMessage("1010", "0000", args);
+                this._dispatcher.SendMessage(MessageTypes.START_APPLICATION_DATA, ErrorTypes.NO_ERROR, args);
             }
             else
             {
@@ -448,7 +448,7 @@ namespace com.bravarex.piwis.Ipc.Client
             if (!_devMode)
             {
                 // Nachricht senden
-                this._dispatcher.SendMessage("0500", "0000", args);
+                this._dispatcher.SendMessage(MessageTypes.SHOW_INFORMATION_BAR_MESSAGE, ErrorTypes.NO_ERROR, args);
             }
             // Fall Entwicklungsumgebung
             else
@@ -456,7 +456,7 @@ namespace com.bravarex.piwis.Ipc.Client
                 // Before branching, the numeric value of msgType was prepended to args, so the
                 // tester receives it as the first data field. Here the call is only logged under
                 // its message number.
-                Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0500"));
+                Logger.LogInfo(String.Format(InfoStrings.INFO0003, MessageTypes.SHOW_INFORMATION_BAR_MESSAGE));
             }
         }
 
@@ -470,14 +470,14 @@ namespace com.bravarex.piwis.Ipc.Client
             if (!_devMode)
             {
                 // Nachricht senden
-                this._dispatcher.SendMessage("0501", "0000", ((int)msgType).ToString());
+                this._dispatcher.SendMessage(MessageTypes.HIDE_INFORMATION_BAR_MESSAGE, ErrorTypes.NO_ERROR, ((int)msgType).ToString());
             }
             // Fall Entwicklungsumgebung
             else
             {
                 // Unlike ShowMessage, the tester receives only the numeric type of the message to
                 // hide, with no further data. Here it is only logged.
-                Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0501"));
+                Logger.LogInfo(String.Format(InfoStrings.INFO0003, MessageTypes.HIDE_INFORMATION_BAR_MESSAGE));
             }
         }
         #endregion
@@ -535,9 +535,9 @@ namespace com.bravarex.piwis.Ipc.Client
         public void AlertUserLogin(string userId, string firstname, string lastname)
         {
             // Nachricht senden
-            if (!_devMode) this._dispatcher.SendMessage("0300", "0000", userId, lastname, firstname);
+            if (!_devMode) this._dispatcher.SendMessage(MessageTypes.PPN_USER_LOGINTO, ErrorTypes.NO_ERROR, userId, lastname, firstname);
             // Fall Entwicklungsumgebung
-            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0300"));
+            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, MessageTypes.PPN_USER_LOGINTO));
         }
 
         /// <summary>
@@ -546,9 +546,9 @@ namespace com.bravarex.piwis.Ipc.Client
         public void AlertUserLogout()
         {
             // Nachricht senden
-            if (!_devMode) this._dispatcher.SendMessage("0301", "0000");
+            if (!_devMode) this._dispatcher.SendMessage(MessageTypes.PPN_USER_LOGOUT, ErrorTypes.NO_ERROR);
             // Fall Entwicklungsumgebung
-            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0301"));
+            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, MessageTypes.PPN_USER_LOGOUT));
         }
 
         /// <summary>
@@ -560,9 +560,9 @@ namespace com.bravarex.piwis.Ipc.Client
         public void AlertPpnStatusApp2AppError()
         {
             // Nachricht senden
-            if (!_devMode) this._dispatcher.SendMessage("0302", "0301");
+            if (!_devMode) this._dispatcher.SendMessage(MessageTypes.PPN_STATUS, ErrorTypes.PPN_CLIENT_APP2APP_ERROR);
             // Fall Entwicklungsumgebung
-            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0301"));
+            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, ErrorTypes.PPN_CLIENT_APP2APP_ERROR));
         }
 
         /// <summary>
@@ -573,9 +573,9 @@ namespace com.bravarex.piwis.Ipc.Client
         public void AlertPpnStatusNoError()
         {
             // Nachricht senden
-            if (!_devMode) this._dispatcher.SendMessage("0302", "0000");
+            if (!_devMode) this._dispatcher.SendMessage(MessageTypes.PPN_STATUS, ErrorTypes.NO_ERROR);
             // Fall Entwicklungsumgebung
-            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0302"));
+            else Logger.LogInfo(String.Format(InfoStrings.INFO0003, MessageTypes.PPN_STATUS));
         }
         #endregion
 
@@ -660,9 +660,9 @@ namespace com.bravarex.piwis.Ipc.Client
             foreach (var listener in this._mdaCookieListeners)
             {
                 // Nachricht senden
-                if (!_devMode) this._dispatcher.SendMessage("0610", "0000", listener.OnGetMDACookie());
+                if (!_devMode) this._dispatcher.SendMessage(MessageTypes.FUNCTION_GET_MDACOOKIE, ErrorTypes.NO_ERROR, listener.OnGetMDACookie());
                 // Fall Entwicklungsumgebung
-                else Logger.LogInfo(String.Format(InfoStrings.INFO0003, "0610"));
+                else Logger.LogInfo(String.Format(InfoStrings.INFO0003, MessageTypes.FUNCTION_GET_MDACOOKIE));
             }
         }
 
@@ -676,7 +676,7 @@ namespace com.bravarex.piwis.Ipc.Client
             // Message types not listed fall through the switch and are ignored.
             switch (e.IncomingMessage.MsgType)
             {
-                case "0100":
+                case MessageTypes.CHANGE_LANGUAGE:
                     // Messages without data are dropped rather than indexing an empty array.
                     if (e.IncomingMessage.MsgData.Length > 0)
                     {
@@ -684,7 +684,7 @@ namespace com.bravarex.piwis.Ipc.Client
                     }
                     break;
 
-                case "0201":
+                case MessageTypes.START_LOGGING:
                     if (e.IncomingMessage.MsgData.Length > 0)
                     {
                         // Only the text "true", in any casing, enables logging. Example: "True"
@@ -693,7 +693,7 @@ namespace com.bravarex.piwis.Ipc.Client
                     }
                     break;
 
-                case "0300":
+                case MessageTypes.PPN_USER_LOGINTO:
                     // The data arrives as userId, lastname, firstname, the same order
                     // AlertUserLogin sends. Indexes 2 and 1 swap it into NotifyUserLogin's order.
                     // Example: {"u1","L","F"} gives firstname "F" and lastname "L". Fewer than
@@ -701,18 +701,18 @@ namespace com.bravarex.piwis.Ipc.Client
                     if (e.IncomingMessage.MsgData.Length >= 3) this.NotifyUserLogin(e.IncomingMessage.MsgData[0], e.IncomingMessage.MsgData[2], e.IncomingMessage.MsgData[1]);
                     break;
 
-                case "0301":
+                case MessageTypes.PPN_USER_LOGOUT:
                     // Any data attached to 0301 is ignored.
                     this.NotifyUserLogout();
                     break;
 
-                case "0610":
+                case MessageTypes.FUNCTION_GET_MDACOOKIE:
                     // The reply is sent back through the dispatcher from inside this receive
                     // handler.
                     this.NotifyGetMDACookie();
                     break;
 
-                case "2000":
+                case MessageTypes.REFRESH_APPLICATION:
                     // The whole data array is forwarded, even when it is empty.
                     this.NotifyRefresh(e.IncomingMessage.MsgData);
                     break;
