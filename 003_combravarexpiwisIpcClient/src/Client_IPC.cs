@@ -403,8 +403,7 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe {
         }
 
         public bool OpenConnection() {
-            bool success = _devMode ? true : _connector.OpenConnection();
-            return success;
+            return _devMode || _connector.OpenConnection();
         }
 
         private bool CheckConnection() {

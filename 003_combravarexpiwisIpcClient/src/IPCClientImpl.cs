@@ -118,8 +118,8 @@ namespace com.bravarex.piwis.Ipc.Client
             FrmDevMode frmDev = new FrmDevMode();
             // Handlers are attached before Show so that no user change is lost. Show is non-modal,
             // so the constructor returns while the window stays open.
-            frmDev.OnLanguageChanged += new FrmDevMode.LanguageChangedHandler(frmDev_OnLanguageChanged);
-            frmDev.OnLoggingChanged += new FrmDevMode.LoggingChangedHandler(frmDev_OnLoggingChanged);
+            frmDev.OnLanguageChanged += frmDev_OnLanguageChanged;
+            frmDev.OnLoggingChanged += frmDev_OnLoggingChanged;
             frmDev.Show();
           }
           else
@@ -150,7 +150,7 @@ namespace com.bravarex.piwis.Ipc.Client
             // This class offers no way to remove a listener again.
             _languageListeners.Add(listener);
 
-            Logger.LogInfo(InfoStrings.INFO0004, new object[] { "Language" });
+            Logger.LogInfo(InfoStrings.INFO0004, "Language");
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace com.bravarex.piwis.Ipc.Client
             // the FrmDevMode checkbox.
             _loggingListeners.Add(listener);
 
-            Logger.LogInfo(InfoStrings.INFO0004, new object[] { "Logging" });
+            Logger.LogInfo(InfoStrings.INFO0004, "Logging");
         }
 
         /// <summary>
@@ -175,7 +175,7 @@ namespace com.bravarex.piwis.Ipc.Client
             // Receives the data of every message 2000 through NotifyRefresh.
             _applicationListeners.Add(listener);
 
-            Logger.LogInfo(InfoStrings.INFO0004, new object[] { "Application" });
+            Logger.LogInfo(InfoStrings.INFO0004, "Application");
         }
         #endregion
 
@@ -256,14 +256,14 @@ namespace com.bravarex.piwis.Ipc.Client
             else
             {
                 // Applikation in der Entwicklungsumgebung starten
-                List<string> tempList = new List<string>(args.ToList<string>());
+                List<string> pidtArgs = args.ToList();
                 // Drops the executable name so that only the real arguments remain. Example:
                 // {"PIDT.exe","a","b"} runs PIDT.exe with {"a","b"}.
-                tempList.RemoveAt(0);
+                pidtArgs.RemoveAt(0);
 
                 // StartApplication starts nothing when the remaining array is empty, so a call
                 // with only the executable name launches nothing locally.
-                StartApplication(args[0], tempList.ToArray<string>());
+                StartApplication(args[0], pidtArgs.ToArray());
             }
         }
 
@@ -424,11 +424,11 @@ namespace com.bravarex.piwis.Ipc.Client
                 KeyValueConfigurationElement elementMotorsport = appSettings.Settings["MotorsportTester"];
                 if (elementMotorsport == null) return false;
 
-                bool tempBool;
+                bool isMotorsportTester;
                 // TryParse accepts "true" or "false" in any casing. Any other text, such as "1" or
-                // "yes", leaves tempBool false.
-                Boolean.TryParse(elementMotorsport.Value, out tempBool);
-                return tempBool;
+                // "yes", leaves isMotorsportTester false.
+                Boolean.TryParse(elementMotorsport.Value, out isMotorsportTester);
+                return isMotorsportTester;
             }
         }
         #endregion
@@ -493,7 +493,7 @@ namespace com.bravarex.piwis.Ipc.Client
             // These listeners receive both login (0300) and logout (0301) notifications.
             _userSessionListeners.Add(listener);
 
-            Logger.LogInfo(InfoStrings.INFO0004, new object[] { "User Session (PPN)" });
+            Logger.LogInfo(InfoStrings.INFO0004, "User Session (PPN)");
         }
 
         /// <summary>
@@ -506,7 +506,7 @@ namespace com.bravarex.piwis.Ipc.Client
             // as handled in NotifyGetMDACookie.
             _mdaCookieListeners.Add(listener);
 
-            Logger.LogInfo(InfoStrings.INFO0004, new object[] { "MDA Cookie" });
+            Logger.LogInfo(InfoStrings.INFO0004, "MDA Cookie");
         }
 
         /// <summary>
@@ -734,7 +734,7 @@ namespace com.bravarex.piwis.Ipc.Client
                 // flag. Subscribing here is the only route by which incoming messages reach the
                 // Notify methods.
                 this._dispatcher = new Dispatcher((int)currentProcessId, this._app, this._devMode);
-                this._dispatcher.OnMessageReceived += new Dispatcher.MessageReceivedHandler(this._dispatcher_OnMessageReceived);
+                this._dispatcher.OnMessageReceived += this._dispatcher_OnMessageReceived;
             }
             else
             {
@@ -756,7 +756,7 @@ namespace com.bravarex.piwis.Ipc.Client
             {
                 if (target.Length > 0)
                 {
-                    List<string> arr = target.ToList<string>();
+                    List<string> arr = target.ToList();
                     arr.Insert(0, newElement);
                     target = arr.ToArray();
                 }
@@ -889,8 +889,8 @@ namespace com.bravarex.piwis.Ipc.Client
             testerInfo.FuelQuality = appSettings.Settings["FuelQuality"].Value;
             // Only "true" in any casing counts as enabled. The same rule applies to TesterEnv on
             // the next line.
-            testerInfo.LoggingEnabled = (appSettings.Settings["LoggingEnabled"].Value.ToLower() == "true") ? true : false;
-            testerInfo.TesterEnv = (appSettings.Settings["TesterEnv"].Value.ToLower() == "true") ? true : false;
+            testerInfo.LoggingEnabled = appSettings.Settings["LoggingEnabled"].Value.ToLower() == "true";
+            testerInfo.TesterEnv = appSettings.Settings["TesterEnv"].Value.ToLower() == "true";
             testerInfo.TesterId = appSettings.Settings["TesterId"].Value;
             testerInfo.TesterVersion = appSettings.Settings["TesterVersion"].Value;
 

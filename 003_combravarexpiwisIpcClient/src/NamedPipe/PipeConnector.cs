@@ -53,8 +53,8 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe
                     if (incomingMessage.ProcessId == _pidIPCServer)
                     {
                         Logger.LogInfo(string.Format(InfoStrings.INFO0007, incomingMessage.RawMessage));
-                        var receivedMessgaeArgs = new IPCMessageEventArgs { IncomingMessage = incomingMessage, ConnectionClosed = false };
-                        RaiseMessageEvent(receivedMessgaeArgs);
+                        var receivedMessageArgs = new IPCMessageEventArgs { IncomingMessage = incomingMessage, ConnectionClosed = false };
+                        RaiseMessageEvent(receivedMessageArgs);
                     }
                     else
                     {
@@ -67,8 +67,8 @@ namespace com.bravarex.piwis.Ipc.Client.NamedPipe
         void PipeInWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             Logger.LogInfo(InfoStrings.INFO0009);
-            IPCMessageEventArgs receivedMessgaeArgs = new IPCMessageEventArgs { ConnectionClosed = true, IncomingMessage = new IPCMessage() };
-            RaiseMessageEvent(receivedMessgaeArgs);
+            IPCMessageEventArgs receivedMessageArgs = new IPCMessageEventArgs { ConnectionClosed = true, IncomingMessage = new IPCMessage() };
+            RaiseMessageEvent(receivedMessageArgs);
         }
 
         void PipeInWorkerDoWork(object sender, DoWorkEventArgs e)
