@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 #endregion Using
 
@@ -71,84 +70,14 @@ namespace com.bravarex.piwis.Ipc.Client.Custom
 
 
         /// <summary>
-        /// Eventhandler für Loggingänderung
-        /// </summary>
-        LoggingChangedHandler loggingHandler;
-        /// <summary>
         /// Event für Loggingänderung
         /// </summary>
-        public event LoggingChangedHandler OnLoggingChanged
-        {
-            add
-            {
-                // Lock-free subscription: snapshot the current delegate, build the combined
-                // delegate, and install it only if the field still holds the snapshot. If another
-                // thread changed the field meanwhile, CompareExchange returns the newer value, and
-                // the loop retries on top of it, so concurrent subscriptions cannot overwrite each
-                // other.
-                LoggingChangedHandler handler = this.loggingHandler;
-                LoggingChangedHandler comparand;
-                do
-                {
-                    comparand = handler;
-                    LoggingChangedHandler value2 = (LoggingChangedHandler)Delegate.Combine(comparand, value);
-                    handler = Interlocked.CompareExchange<LoggingChangedHandler>(ref this.loggingHandler, value2, comparand);
-                }
-                while (handler != comparand);
-            }
-            remove
-            {
-                // Same retry loop as add, but with Delegate.Remove. Removing a handler that was
-                // never added leaves the delegate unchanged, so the exchange succeeds and the loop
-                // ends after one pass.
-                LoggingChangedHandler handler = loggingHandler;
-                LoggingChangedHandler comparand;
-                do
-                {
-                    comparand = handler;
-                    LoggingChangedHandler value2 = (LoggingChangedHandler)Delegate.Remove(comparand, value);
-                    handler = Interlocked.CompareExchange<LoggingChangedHandler>(ref this.loggingHandler, value2, comparand);
-                }
-                while (handler != comparand);
-            }
-        }
+        public event LoggingChangedHandler OnLoggingChanged;
 
-        /// <summary>
-        /// Eventhandler für Sprachänderung
-        /// </summary>
-        LanguageChangedHandler languageHandler;
         /// <summary>
         /// Event für Sprachänderung
         /// </summary>
-        public event LanguageChangedHandler OnLanguageChanged
-        {
-            add
-            {
-                // Same compare-and-swap pattern as OnLoggingChanged, applied to the language
-                // delegate field.
-                LanguageChangedHandler handler = this.languageHandler;
-                LanguageChangedHandler comparand;
-                do
-                {
-                    comparand = handler;
-                    LanguageChangedHandler value2 = (LanguageChangedHandler)Delegate.Combine(comparand, value);
-                    handler = Interlocked.CompareExchange<LanguageChangedHandler>(ref this.languageHandler, value2, comparand);
-                }
-                while (handler != comparand);
-            }
-            remove
-            {
-                LanguageChangedHandler handler = languageHandler;
-                LanguageChangedHandler comparand;
-                do
-                {
-                    comparand = handler;
-                    LanguageChangedHandler value2 = (LanguageChangedHandler)Delegate.Remove(comparand, value);
-                    handler = Interlocked.CompareExchange<LanguageChangedHandler>(ref this.languageHandler, value2, comparand);
-                }
-                while (handler != comparand);
-            }
-        }
+        public event LanguageChangedHandler OnLanguageChanged;
 
         /// <summary>
         /// Dictionary mit verwendeten Sprachen
@@ -224,8 +153,8 @@ namespace com.bravarex.piwis.Ipc.Client.Custom
             ev.LoggingActivated = this.chkLogging.Checked;
             ev.CurrentLanguage = "";
             // Without a subscriber the new checkbox state is not passed on anywhere.
-            if (loggingHandler != null)
-                loggingHandler(this, ev);
+            if (OnLoggingChanged != null)
+                OnLoggingChanged(this, ev);
         }
 
         /// <summary>
@@ -243,8 +172,8 @@ namespace com.bravarex.piwis.Ipc.Client.Custom
             // The selected item's text is the dictionary key. Example: selecting "Japanisch" sets
             // CurrentLanguage to "ja-JP".
             ev.CurrentLanguage = this.languages[this.cboLanguage.SelectedItem.ToString()];
-            if (languageHandler != null)
-                languageHandler(this, ev);
+            if (OnLanguageChanged != null)
+                OnLanguageChanged(this, ev);
         }
 
         /// <summary>
