@@ -213,7 +213,7 @@ namespace com.bravarex.piwis.WireView
             {
                 Logger.LogError(string.Format("TempDirectory folder {0} does not exist", wireViewConfigSection.TempDirectory));
 
-                Logger.LogInfo(string.Format("Try to create TempDirectory"));
+                Logger.LogInfo("Try to create TempDirectory");
                 try
                 {
                     Directory.CreateDirectory(wireViewConfigSection.TempDirectory);
@@ -287,8 +287,7 @@ namespace com.bravarex.piwis.WireView
         {
             Logger.LogDebug("App.SetLanguageResourceDictionary() cultureName: {0}", cultureName);
 
-            string WireViewBaseDirectory = WireViewConstants.WireViewBaseDirectory;
-            string languageFolder = WireViewBaseDirectory + @"\localization";
+            string languageFolder = WireViewConstants.WireViewBaseDirectory + @"\localization";
             string dictionaryPath = Path.Combine(languageFolder, string.Format("{0}.xaml", cultureName));
 
             if (!File.Exists(dictionaryPath))

@@ -152,7 +152,7 @@ namespace com.bravarex.piwis.WireView
 
             LoadIpcFile();
 
-            WireVieWindow.Activate();
+            WireViewWindow.Activate();
         }
 
         /// <summary>
@@ -292,22 +292,22 @@ namespace com.bravarex.piwis.WireView
         {
             helper.Level5List = e.Level5List.ToList();
             ShowWireViewBrowser(e.ProjectItem);
-            WireVieWindow.Activate();
+            WireViewWindow.Activate();
         }
 
         private void ShowWireViewBrowser(ProjectItem projectItem)
         {
             try
             {
-                HtmlHelper HtmlHelper = new HtmlHelper();
+                HtmlHelper htmlHelper = new HtmlHelper();
 
                 _currentProjectItem = projectItem;
                 SetTitle();
 
-                HtmlHelper.SvgViewName = _currentProjectItem.Name;
+                htmlHelper.SvgViewName = _currentProjectItem.Name;
                 string relativeSheetPath = "data/sv_projects" + projectItem.Path;
 
-                WireViewBrowser.LoadDocument(relativeSheetPath, HtmlHelper.GetCurrentLanguage(), _currentProjectItem.Name, _ipcClient);
+                WireViewBrowser.LoadDocument(relativeSheetPath, htmlHelper.GetCurrentLanguage(), _currentProjectItem.Name, _ipcClient);
 
                 IsVisibleWireViewSelector = false;
                 IsVisibleWireViewBrowser = true;

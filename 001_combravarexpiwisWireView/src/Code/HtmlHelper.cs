@@ -34,7 +34,7 @@ namespace com.bravarex.piwis.WireView.Code
         public string InvokeMeFromJavascript(string jsscript)
         {
             MessageBox.Show(string.Format("Message :{0}", jsscript));
-            return string.Format("returned from WPF");
+            return "returned from WPF";
         }
         public string GetSvg(string path, bool changeLanguage)
         {

@@ -533,7 +533,7 @@ namespace com.bravarex.piwis.WireView.Services
         /// <returns>True or None (false or none if error)</returns>
         private bool? PrintSvgFile(string name, CancellationToken cancelToken)
         {
-            Logger.LogInfo(string.Format("WireViewPrintService.PrintSvgFile() START"));
+            Logger.LogInfo("WireViewPrintService.PrintSvgFile() START");
             string fileName = _tempLocation + "\\sheet_print.svg";
 
             var d = Svg.SvgDocument.Open(fileName);
@@ -630,7 +630,7 @@ namespace com.bravarex.piwis.WireView.Services
                     catch (IOException ioe)
                     {
                         Logger.LogError("WireViewPrintService.CleanUp() Performing cleanup error: ", ioe);
-                        MessageBox.Show(string.Format(Application.Current.TryFindResource("PrintError").ToString()), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                        MessageBox.Show(Application.Current.TryFindResource("PrintError").ToString(), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                 }
                 foreach (DirectoryInfo dir in tmpLocationInfo.GetDirectories())
@@ -642,7 +642,7 @@ namespace com.bravarex.piwis.WireView.Services
                     catch (IOException ioe)
                     {
                         Logger.LogError("WireViewPrintService.CleanUp() Performing cleanup error: ", ioe);
-                        MessageBox.Show(string.Format(Application.Current.TryFindResource("PrintError").ToString()), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                        MessageBox.Show(Application.Current.TryFindResource("PrintError").ToString(), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                 }
             }

@@ -114,7 +114,7 @@ namespace com.bravarex.piwis.WireView.UserControls
         }
         protected virtual void OnOpenSelectorRequested(OpenSelectorEventArgs e)
         {
-            SelectWiressToggleButton.IsChecked = false;
+            SelectWiresToggleButton.IsChecked = false;
             EventHandler<OpenSelectorEventArgs> handler = OpenSelectorRequested;
             if (handler != null) handler(this, e);
         }
@@ -453,7 +453,7 @@ namespace com.bravarex.piwis.WireView.UserControls
             SelectWiresIsCheckedJS = !SelectWiresIsCheckedJS;
             Browser.InvokeScript("select_wires_wrapper");
             RefreshButtonsState();
-            if (SelectWiressToggleButton.IsChecked == false)
+            if (SelectWiresToggleButton.IsChecked == false)
             {
                 Browser.InvokeScript("deselect_wires_wrapper");
             }
@@ -510,7 +510,7 @@ namespace com.bravarex.piwis.WireView.UserControls
                     Interval = 100
                 };
                 _printerTimer.Elapsed += OnTimerElapsed;
-                _printerTimer.Enabled = true; ;
+                _printerTimer.Enabled = true;
                 _printDialog = new PrintDialog();
                 _printDialog.CancelPrintJob += (s, e) =>
                 {
@@ -520,7 +520,7 @@ namespace com.bravarex.piwis.WireView.UserControls
             }
             else
             {
-                MessageBox.Show(string.Format(Application.Current.TryFindResource("PrintError").ToString()), "Error",
+                MessageBox.Show(Application.Current.TryFindResource("PrintError").ToString(), "Error",
                                 MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
@@ -554,7 +554,7 @@ namespace com.bravarex.piwis.WireView.UserControls
 
         private void Filter(object obj)
         {
-            FilterModeIsCheckedJS = (bool)FilterModeToogleButton.IsChecked;
+            FilterModeIsCheckedJS = (bool)FilterModeToggleButton.IsChecked;
             Browser.InvokeScript("check_status_wrapper");
             RefreshButtonsState();
         }
@@ -658,7 +658,7 @@ namespace com.bravarex.piwis.WireView.UserControls
         {
             try
             {
-                Logger.LogDebug("WireViewBrowser.BrowserNavigate() browser navigated: {0}", source.AbsoluteUri.ToString());
+                Logger.LogDebug("WireViewBrowser.BrowserNavigate() browser navigated: {0}", source.AbsoluteUri);
                 Browser.Navigate(source);
 
                 if (Browser.Source != null && !Browser.Source.Equals("about:blank")) Browser.Refresh();

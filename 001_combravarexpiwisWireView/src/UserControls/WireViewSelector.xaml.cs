@@ -90,8 +90,8 @@ namespace com.bravarex.piwis.WireView.UserControls
 
             _service = new WireViewSelectorService();
             _service.LoadXmlData(Thread.CurrentThread.CurrentCulture.Name, IsMotorsport);
-            var level5Items = _service.GetChildren("0");
-            Level1 = new ObservableCollection<ProjectItem>(level5Items);
+            var level1Items = _service.GetChildren("0");
+            Level1 = new ObservableCollection<ProjectItem>(level1Items);
 
         }
 
@@ -203,7 +203,6 @@ namespace com.bravarex.piwis.WireView.UserControls
                 var modelJahr = string.Empty;
                 var model = string.Empty;
                 var doc = string.Empty;
-                var ns1 = "GFS";
 
                 foreach (var el in elements)
                 {
@@ -228,7 +227,7 @@ namespace com.bravarex.piwis.WireView.UserControls
                 }
                 
                 var level1Items = _service.GetChildren("0");
-                var level1ItemTitle = ns1;
+                var level1ItemTitle = "GFS";
                 foreach (var level1Item in level1Items)
                 {
                     var level1ItemId = level1Item.Id;
