@@ -45,8 +45,7 @@ namespace com.bravarex.piwis.WireView.Services
 
 
                         using var drawingBitmap = svgDoc.Draw((int) svgDoc.Width.Value, (int) svgDoc.Height.Value);
-                        Image image = drawingBitmap;
-                        graphics.DrawImage(image, 0, 0, (int) svgDoc.Width.Value, (int) svgDoc.Height.Value);
+                        graphics.DrawImage(drawingBitmap, 0, 0, (int) svgDoc.Width.Value, (int) svgDoc.Height.Value);
 
                         Size size = new Size {Height = height, Width = width};
 
